@@ -1,0 +1,5 @@
+namespace TELTATRO.Common.Logging.LogEntryTypes;
+
+internal class DomainEventLog
+{
+}

@@ -1,0 +1,6 @@
+namespace TELTATRO.Common.Navigation
+{
+	public class SecondaryMenuItem : NavigableMenuItem
+	{
+	}
+}
