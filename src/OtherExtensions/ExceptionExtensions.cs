@@ -97,7 +97,7 @@ namespace TELTATRO.Common.OtherExtensions
 			// Check for database errors only if flag is enabled
 			if (useDBSuggestedAction)
 			{
-				if (IsDatabaseError(string.IsNullOrEmpty(bestMessage) ? current?.Message : bestMessage))
+				if (IsDatabaseError(string.IsNullOrEmpty(bestMessage) ? fallbackInnerMessage : bestMessage))
 				{
 					suggestedAction = " Suggested Action: We're experiencing issues connecting to our database. Please contact IT support to ensure the database server is operational.";
 				}

@@ -9,14 +9,16 @@ namespace TELTATRO.Common.OtherExtensions
 		{
 			var output = new StringBuilder();
 			var tokens = input.Split("[](){} ".ToCharArray());
+			var position = 0;
 
 			foreach (var t in tokens)
 			{
 				var h = t.Humanize(letterCasing);
 				output.Append(h);
-				if (output.Length < input.Length)
+				position += t.Length;
+				if (position < input.Length)
 				{
-					output.Append(input[output.Length]);
+					output.Append(input[position++]);
 				}
 			}
 			return output.ToString();

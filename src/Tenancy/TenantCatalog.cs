@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Polly;
@@ -359,6 +360,14 @@ namespace TELTATRO.Common.Tenancy
                     throw new ArgumentException(
                         $"Could not find subtenant '{parts[1]}' in tenant '{parts[0]}'. Try re-loading the tenant configuration.");
                 }
+            }
+
+            // Any other rule with '*' matches whole codes, '*' standing for any run of characters.
+            // Like "*", it makes no reload, and no match gives an empty array.
+            if (tenantCodeRule.Contains('*'))
+            {
+                var pattern = "^" + Regex.Escape(tenantCodeRule).Replace("\\*", ".*") + "$";
+                return AllTenants.Values.Where(t => Regex.IsMatch(t.Code, pattern, RegexOptions.IgnoreCase)).ToArray();
             }
 
             var tenant = await GetTenantObjectWithRetries

@@ -24,7 +24,7 @@ public class TenancyTests
     }
 
     private static WritableTenantCatalog NewFamilyCatalog() =>
-        NewCatalog(NewTenant("t1", "s1", "s2"), NewTenant("s1"), NewTenant("s2"), NewTenant("t2"));
+        NewCatalog(NewTenant("t1", "t1-east", "t1-west"), NewTenant("t1-east"), NewTenant("t1-west"), NewTenant("t2"));
 
     [Fact]
     public async Task GetTenantByCode_TrimsAndIgnoresCase_AndThrowsForAnUnknownCode()
@@ -50,10 +50,11 @@ public class TenancyTests
     }
 
     [Theory]
-    [InlineData("*", "t1,s1,s2,t2")]
-    [InlineData("t1:*", "t1,s1,s2")]
-    [InlineData("T1:S2", "s2")]
+    [InlineData("*", "t1,t1-east,t1-west,t2")]
+    [InlineData("t1:*", "t1,t1-east,t1-west")]
+    [InlineData("T1:T1-WEST", "t1-west")]
     [InlineData("t2", "t2")]
+    [InlineData("*-EAST", "t1-east")]
     public async Task GetTenantsByTenantCodeRule_FollowsEachRuleForm(string rule, string expectedCodes)
     {
         var tenants = await NewFamilyCatalog().GetTenantsByTenantCodeRule(rule);
@@ -67,10 +68,10 @@ public class TenancyTests
         var catalog = NewFamilyCatalog();
 
         var subtenants = await catalog.GetSubtenants("t1");
-        var parent = await catalog.GetParentTenant("S1");
+        var parent = await catalog.GetParentTenant("T1-East");
         var noParent = await catalog.GetParentTenant("t2");
 
-        Assert.Equal(new[] { "s1", "s2" }, subtenants.Select(t => t.Code));
+        Assert.Equal(new[] { "t1-east", "t1-west" }, subtenants.Select(t => t.Code));
         Assert.Equal("t1", parent!.Code);
         Assert.Null(noParent);
     }
