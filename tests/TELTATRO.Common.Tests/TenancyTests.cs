@@ -110,4 +110,122 @@ public class TenancyTests
 
         Assert.Equal(0, reloads);
     }
+
+    [Theory]
+    [InlineData(" ", "Operations", "t1.example.com", "Tenant t1")]
+    [InlineData("t1:s1", "Operations", "t1.example.com", "Tenant t1")]
+    [InlineData("t*", "Operations", "t1.example.com", "Tenant t1")]
+    [InlineData("t1", "", "t1.example.com", "Tenant t1")]
+    [InlineData("t1", "Operations", " ", "Tenant t1")]
+    [InlineData("t1", "Operations", "t1.example.com", "")]
+    public void Validate_RejectsAnEmptyOrForbiddenField(string code, string area, string domain, string name)
+    {
+        var tenant = new Tenant { Code = code, Area = area, Domain = domain, Name = name };
+
+        Assert.Throws<ArgumentException>(tenant.Validate);
+    }
+
+    [Fact]
+    public void Validate_RejectsAStoreOrIntegrationWithAnEmptyName()
+    {
+        var withStore = NewTenant("t1");
+        withStore.DataStoreConfigurations = new Dictionary<string, DataStoreConfiguration> { ["main"] = new DataStoreConfiguration { Name = "" } };
+        var withEventStore = NewTenant("t1");
+        withEventStore.EventStoreConfigurations = new Dictionary<string, EventStoreConfiguration> { ["events"] = new EventStoreConfiguration() };
+        var withIntegration = NewTenant("t1");
+        withIntegration.ExternalIntegrations = new Dictionary<string, ExternalIntegrationConfiguration> { ["crm"] = new ExternalIntegrationConfiguration() };
+
+        Assert.Throws<ArgumentNullException>(withStore.Validate);
+        Assert.Throws<ArgumentNullException>(withEventStore.Validate);
+        Assert.Throws<ArgumentNullException>(withIntegration.Validate);
+        NewTenant("t1").Validate();
+    }
+
+    [Fact]
+    public void SubtenantCodes_DropsDuplicatesAndIsNeverNull()
+    {
+        Assert.Equal(new[] { "a", "b" }, NewTenant("t1", "a", "b", "a").SubtenantCodes);
+        Assert.Empty(new Tenant { SubtenantCodes = null! }.SubtenantCodes);
+        Assert.False(new Tenant().HasSubtenants);
+    }
+
+    [Theory]
+    [InlineData("SQL", "MsSQL")]
+    [InlineData("mssql", "MsSQL")]
+    [InlineData("MySql", "MySQL")]
+    [InlineData("Excel", "Excel")]
+    [InlineData("InMemory", "InMemory")]
+    [InlineData("Oracle", "")]
+    public void DataStoreTypeChecks_RecogniseTheirType(string type, string expected)
+    {
+        var store = new DataStoreConfiguration { Name = "main", Type = type };
+        var matches = new[]
+        {
+            store.IsMsSQL() ? "MsSQL" : null, store.IsMySQL() ? "MySQL" : null,
+            store.IsExcel() ? "Excel" : null, store.IsInMemory() ? "InMemory" : null
+        };
+
+        Assert.Equal(expected, string.Concat(matches));
+    }
+
+    private static WritableTenantCatalog NewStoreCatalog()
+    {
+        var single = NewTenant("t1");
+        single.DataStoreConfigurations = new Dictionary<string, DataStoreConfiguration>
+        {
+            ["main"] = new DataStoreConfiguration { Name = "main", Tags = "Core,Reports", Type = "MSSQL" }
+        };
+        single.EventStoreConfigurations = new Dictionary<string, EventStoreConfiguration>
+        {
+            ["events"] = new EventStoreConfiguration { Name = "events", Tags = "Audit", Type = "Kafka" }
+        };
+        single.ExternalIntegrations = new Dictionary<string, ExternalIntegrationConfiguration>
+        {
+            ["rev"] = new ExternalIntegrationConfiguration { Name = "Revenue1", Provider = "Ledger" }
+        };
+        var multiple = NewTenant("t2");
+        multiple.DataStoreConfigurations = new Dictionary<string, DataStoreConfiguration>
+        {
+            ["read"] = new DataStoreConfiguration { Name = "read", Tags = "db-read", Type = "MYSQL" },
+            ["write"] = new DataStoreConfiguration { Name = "write", Tags = "db-write", Type = "MYSQL" }
+        };
+        return NewCatalog(single, multiple);
+    }
+
+    [Fact]
+    public async Task GetDataStoreConfiguration_FindsAStoreByTagOrAsTheOnlyStore()
+    {
+        var catalog = NewStoreCatalog();
+
+        Assert.Equal("main", (await catalog.GetDataStoreConfiguration(" T1 ", "Core"))!.Name);
+        Assert.Equal("main", (await catalog.GetDataStoreConfiguration("t1", ""))!.Name);
+        Assert.Null(await catalog.GetDataStoreConfiguration("t1", "Archive"));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => catalog.GetDataStoreConfiguration("t2", ""));
+    }
+
+    [Fact]
+    public async Task StoreLookups_FindByNameAcrossTenantsAndAnswerTheHasForms()
+    {
+        var catalog = NewStoreCatalog();
+
+        Assert.Equal("db-write", (await catalog.GetDataStoreConfiguration("WRITE"))!.Tags);
+        Assert.Equal("Kafka", (await catalog.GetEventStoreConfiguration("events"))!.Type);
+        Assert.Equal("events", (await catalog.GetEventStoreConfiguration("t1", "Audit"))!.Name);
+        Assert.True(await catalog.HasDataStoreConfiguration("t2", "db-read"));
+        Assert.True(await catalog.HasDataStoreConfiguration("t2", ""));
+        Assert.False(await catalog.HasDataStoreConfiguration("t2", "Core"));
+        Assert.True(await catalog.HasEventStoreConfiguration("t1", ""));
+        Assert.False(await catalog.HasEventStoreConfiguration("t2", "Audit"));
+        await Assert.ThrowsAsync<ArgumentException>(() => catalog.GetDataStoreConfiguration("nowhere"));
+    }
+
+    [Fact]
+    public async Task GetExternalIntegration_FindsByNameIgnoringCase()
+    {
+        var catalog = NewStoreCatalog();
+
+        Assert.Equal("Ledger", (await catalog.GetExternalIntegration("t1", " revenue1 "))!.Provider);
+        Assert.True(await catalog.HasExternalIntegration("T1", "REVENUE1"));
+        Assert.False(await catalog.HasExternalIntegration("t2", "Revenue1"));
+    }
 }
