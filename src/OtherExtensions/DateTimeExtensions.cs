@@ -23,9 +23,9 @@ namespace TELTATRO.Common.OtherExtensions
 		{
 			var tziConverter = TimeZoneInfo.FindSystemTimeZoneById(timeZoneName);
 			var output = TimeZoneInfo.ConvertTimeToUtc(sourceDateTime, tziConverter);
-			if (!shouldOutputAsUnspecifiedTime)
+			if (shouldOutputAsUnspecifiedTime)
 			{
-				output = DateTime.SpecifyKind(output, DateTimeKind.Utc);
+				output = DateTime.SpecifyKind(output, DateTimeKind.Unspecified);
 			}
 			return output;
 		}

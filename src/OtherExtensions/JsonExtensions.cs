@@ -22,8 +22,8 @@ namespace TELTATRO.Common.OtherExtensions
 			// Preserve the DateTimeKind of datetimes when round-tripping
 			settings.DateTimeZoneHandling = DateTimeZoneHandling.RoundtripKind;
 
-			// Ensure we are serializing as the runtime type
-			settings.TypeNameHandling = TypeNameHandling.Auto;
+			// Type names are neither written nor read, so JSON text cannot choose the .NET types to create
+			settings.TypeNameHandling = TypeNameHandling.None;
 			
 			// Ensure precision when round-tripping call from db to client
 			settings.FloatParseHandling = FloatParseHandling.Decimal;
@@ -70,6 +70,6 @@ namespace TELTATRO.Common.OtherExtensions
 		}
 
 		public static bool JsonEquals<T>(this T original, T other) =>
-			   original.ToJson().Equals(other.ToJson());
+			   string.Equals(original.ToJson(), other.ToJson());
 	}
 }

@@ -84,7 +84,7 @@ namespace TELTATRO.Common.OtherExtensions
 			// if the type is generic
 			if (t.IsGenericType)
 			{
-				return string.Format("{0}<{1}>", t.Name.Remove(t.Name.IndexOf('`')), string.Join(",", t.GetGenericArguments().Select(at => GetDisplayName(at))));
+				return string.Format("{0}<{1}>", t.Name.Split('`')[0], string.Join(",", t.GetGenericArguments().Select(at => GetDisplayName(at))));
 			}
 			// If the type is an array
 			if (t.IsArray)

@@ -20,7 +20,7 @@ namespace TELTATRO.Common.OtherExtensions
 
 		public static Uri ToAbsoluteUri(this string uriString)
 		{
-			if (!Uri.TryCreate(uriString, UriKind.RelativeOrAbsolute, out var relative)) throw new UriFormatException("uriString is not valid");
+			if (!Uri.TryCreate(uriString, UriKind.Absolute, out var relative)) throw new UriFormatException("uriString is not valid");
 			return relative;
 		}
 

@@ -73,7 +73,7 @@ public class Tenant
 				// Code.
 				if (string.IsNullOrEmpty(dataStoreConfiguration.Key) || string.IsNullOrEmpty(dataStoreConfiguration.Value.Name))
 				{
-					throw new ArgumentNullException($"DataStoreConfiguration '{dataStoreConfiguration.Key}' has empty Name or Key");
+					throw new ArgumentNullException(nameof(DataStoreConfigurations), $"DataStoreConfiguration '{dataStoreConfiguration.Key}' has empty Name or Key");
 				}
 			}
 		}
@@ -84,7 +84,7 @@ public class Tenant
 			{
 				if (string.IsNullOrEmpty(eventStoreConfigurations.Key) || string.IsNullOrEmpty(eventStoreConfigurations.Value.Name))
 				{
-					throw new ArgumentNullException($"EventStoreConfiguration '{eventStoreConfigurations.Key}' has empty Name or Key");
+					throw new ArgumentNullException(nameof(EventStoreConfigurations), $"EventStoreConfiguration '{eventStoreConfigurations.Key}' has empty Name or Key");
 				}
 			}
 		}
@@ -95,7 +95,7 @@ public class Tenant
 			{
 				if (string.IsNullOrEmpty(externalIntegration.Key) || string.IsNullOrEmpty(externalIntegration.Value.Name))
 				{
-					throw new ArgumentNullException($"ExternalIntegration '{externalIntegration.Key}' has empty Name or Key");
+					throw new ArgumentNullException(nameof(ExternalIntegrations), $"ExternalIntegration '{externalIntegration.Key}' has empty Name or Key");
 				}
 			}
 		}

@@ -85,10 +85,9 @@ namespace TELTATRO.Common.Tenancy
                 t.Validate();
             }
 
-            // GroupBy uses case-sensitive string equality, so codes differing only in case pass
-            // this check.
+            // Codes are grouped ignoring case, as the lookups ignore it.
             var dup = (from q in _allTenants
-                    group q by q.Code
+                    group q by q.Code.ToUpperInvariant()
                     into g
                     where g.Count() > 1
                     select g)
@@ -132,13 +131,13 @@ namespace TELTATRO.Common.Tenancy
                     cancellationToken);
             }
 
-            // Tags is matched by substring, so tag "db" also matches Tags "db-read,db-write". No
-            // match returns null after the retries rather than throwing.
+            // Tags is a comma-separated list matched by whole tag, so tag "db" does not match Tags
+            // "db-read,db-write". No match returns null after the retries rather than throwing.
             return await GetTenantObjectWithRetries(
                 () => Task.FromResult
                 (
                     AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values
-                        .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Contains(tag))
+                        .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
                 ),
                 ds => ds != null,
                 ds => Task.CompletedTask,
@@ -270,7 +269,7 @@ namespace TELTATRO.Common.Tenancy
             return await GetTenantObjectWithRetries(
                 () => Task.FromResult
                 (
-                    AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values.Any(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Contains(tag)) == true
+                    AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values.Any(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag)) == true
                 ),
                 hasDs => hasDs,
                 hasDs => Task.CompletedTask,
@@ -440,7 +439,7 @@ namespace TELTATRO.Common.Tenancy
                 (
                     AllTenants.GetValueIgnoreCase(tenantCode)?.EventStoreConfigurations?.Values.FirstOrDefault(x =>
                         !string.IsNullOrEmpty(x.Tags) &&
-                        x.Tags.Contains(tag))
+                        x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
                 ),
                 es => es != null,
                 es => Task.CompletedTask,
@@ -492,7 +491,7 @@ namespace TELTATRO.Common.Tenancy
                     () => Task.FromResult
                     (
                         AllTenants.GetValueIgnoreCase(tenantCode)?.EventStoreConfigurations?.Values
-                            .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Contains(tag))
+                            .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
                     ),
                     es => es != null,
                     es => Task.CompletedTask,

@@ -23,6 +23,7 @@ internal static class MultiEmailParser
         bool inQuotedString = false;
         bool inAngleBracket = false;
         bool completedBracket = false;
+        bool hasBareAddress = false;
 
         void Flush()
         {
@@ -31,6 +32,7 @@ internal static class MultiEmailParser
             currentToken.Clear();
             // Cleared so that the next token can again keep spaces before a display name.
             completedBracket = false;
+            hasBareAddress = false;
         }
 
         for (int i = 0; i < input.Length; i++)
@@ -81,10 +83,11 @@ internal static class MultiEmailParser
                 // Whitespace before a display name or an angle-bracketed address is kept
                 // as a space within the token (e.g. John Doe <jdoe@example.com>). We peek
                 // ahead: if a '"' or '<' follows in the run up to the next ','/';',
-                // preserve it. Otherwise it separates two addresses (e.g. "a@b.com c@d.com").
+                // preserve it, unless the token already holds a bare address. Otherwise it
+                // separates two addresses (e.g. "a@b.com c@d.com", "a@b.com John <j@d.com>").
                 if (currentToken.Length > 0)
                 {
-                    if (!completedBracket && RestOfRunContainsDisplayNameStart(input, i + 1))
+                    if (!completedBracket && !hasBareAddress && RestOfRunContainsDisplayNameStart(input, i + 1))
                     {
                         currentToken.Append(' ');
                     }
@@ -96,6 +99,7 @@ internal static class MultiEmailParser
                 continue;
             }
 
+            if (c == '@' && !inAngleBracket) hasBareAddress = true;
             currentToken.Append(c);
         }
 

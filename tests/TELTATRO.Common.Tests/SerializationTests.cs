@@ -2,6 +2,7 @@ using TELTATRO.Common.Configuration;
 using TELTATRO.Common.ErrorHandling.Exceptions;
 using TELTATRO.Common.OtherExtensions;
 using TELTATRO.Common.Serialization;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace TELTATRO.Common.Tests;
@@ -37,6 +38,7 @@ public class SerializationTests
         Assert.Equal(new[] { "desk" }, back.Lines);
         Assert.True(invoice.JsonEquals(back));
         Assert.False(invoice.JsonEquals(new Invoice()));
+        Assert.IsType<JObject>(invoice.ObjectToJson().FromJson());
     }
 
     [Fact]

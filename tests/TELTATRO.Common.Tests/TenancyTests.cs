@@ -45,6 +45,7 @@ public class TenancyTests
 
         Assert.Throws<ArgumentException>(() => catalog.SetTenants(new[] { NewTenant("t1"), NewTenant("") }));
         var duplicate = Assert.Throws<Exception>(() => catalog.SetTenants(new[] { NewTenant("t1"), NewTenant("t1") }));
+        Assert.Throws<Exception>(() => catalog.SetTenants(new[] { NewTenant("t1"), NewTenant("T1") }));
 
         Assert.StartsWith("Multiple tenants have the same code", duplicate.Message);
     }
@@ -200,6 +201,7 @@ public class TenancyTests
         Assert.Equal("main", (await catalog.GetDataStoreConfiguration(" T1 ", "Core"))!.Name);
         Assert.Equal("main", (await catalog.GetDataStoreConfiguration("t1", ""))!.Name);
         Assert.Null(await catalog.GetDataStoreConfiguration("t1", "Archive"));
+        Assert.Null(await catalog.GetDataStoreConfiguration("t1", "Report"));
         await Assert.ThrowsAsync<InvalidOperationException>(() => catalog.GetDataStoreConfiguration("t2", ""));
     }
 

@@ -30,6 +30,7 @@ public class ValidationTests
     [InlineData("ann@localhost")]
     [InlineData("ann@[127.0.0.1]")]
     [InlineData("ann@example.com bob@example.com")]
+    [InlineData("ann@example.com Bob Lee <bob@example.com>")]
     [InlineData("ann.example.com")]
     public void BasicEmailValidator_RejectsWithTheInputQuoted(string input)
     {
