@@ -137,7 +137,7 @@ namespace TELTATRO.Common.Tenancy
                 () => Task.FromResult
                 (
                     AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values
-                        .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
+                        .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && HasTag(x.Tags, tag))
                 ),
                 ds => ds != null,
                 ds => Task.CompletedTask,
@@ -269,13 +269,15 @@ namespace TELTATRO.Common.Tenancy
             return await GetTenantObjectWithRetries(
                 () => Task.FromResult
                 (
-                    AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values.Any(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag)) == true
+                    AllTenants.GetValueIgnoreCase(tenantCode)?.DataStoreConfigurations?.Values.Any(x => !string.IsNullOrEmpty(x.Tags) && HasTag(x.Tags, tag)) == true
                 ),
                 hasDs => hasDs,
                 hasDs => Task.CompletedTask,
                 cancellationToken
             );
         }
+
+        private static bool HasTag(string tags, string tag) => tags.Split(',').Select(t => t.Trim()).Contains(tag);
 
         private static string BuildCouldNotFindTenantErrorMessage(string tenantCode)
         {
@@ -439,7 +441,7 @@ namespace TELTATRO.Common.Tenancy
                 (
                     AllTenants.GetValueIgnoreCase(tenantCode)?.EventStoreConfigurations?.Values.FirstOrDefault(x =>
                         !string.IsNullOrEmpty(x.Tags) &&
-                        x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
+                        HasTag(x.Tags, tag))
                 ),
                 es => es != null,
                 es => Task.CompletedTask,
@@ -491,7 +493,7 @@ namespace TELTATRO.Common.Tenancy
                     () => Task.FromResult
                     (
                         AllTenants.GetValueIgnoreCase(tenantCode)?.EventStoreConfigurations?.Values
-                            .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && x.Tags.Split(',').Select(t => t.Trim()).Contains(tag))
+                            .FirstOrDefault(x => !string.IsNullOrEmpty(x.Tags) && HasTag(x.Tags, tag))
                     ),
                     es => es != null,
                     es => Task.CompletedTask,
