@@ -20,8 +20,8 @@ namespace TELTATRO.Common.OtherExtensions
 
 		public static Uri ToAbsoluteUri(this string uriString)
 		{
-			if (!Uri.TryCreate(uriString, UriKind.Absolute, out var relative)) throw new UriFormatException("uriString is not valid");
-			return relative;
+			if (!Uri.TryCreate(uriString, UriKind.Absolute, out var absolute)) throw new UriFormatException("uriString is not valid");
+			return absolute;
 		}
 
 		public static string EnsureLastSlash(this string uriString)

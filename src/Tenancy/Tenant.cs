@@ -80,11 +80,11 @@ public class Tenant
 
 		if (EventStoreConfigurations != null)
 		{
-			foreach (var eventStoreConfigurations in EventStoreConfigurations)
+			foreach (var eventStoreConfiguration in EventStoreConfigurations)
 			{
-				if (string.IsNullOrEmpty(eventStoreConfigurations.Key) || string.IsNullOrEmpty(eventStoreConfigurations.Value.Name))
+				if (string.IsNullOrEmpty(eventStoreConfiguration.Key) || string.IsNullOrEmpty(eventStoreConfiguration.Value.Name))
 				{
-					throw new ArgumentNullException(nameof(EventStoreConfigurations), $"EventStoreConfiguration '{eventStoreConfigurations.Key}' has empty Name or Key");
+					throw new ArgumentNullException(nameof(EventStoreConfigurations), $"EventStoreConfiguration '{eventStoreConfiguration.Key}' has empty Name or Key");
 				}
 			}
 		}
