@@ -11,7 +11,7 @@ namespace TELTATRO.Common.OtherExtensions
 		public static DateTime ToUsersLocalTime(this DateTime sourceDateTime, string timeZoneName, DateTimeKind kindWhenUnspecified = DateTimeKind.Utc, bool shouldOutputAsUnspecifiedTime = true)
 		{
 			var tzi = TimeZoneInfo.FindSystemTimeZoneById(timeZoneName);
-			var output = TimeZoneInfo.ConvertTimeFromUtc(((sourceDateTime.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(sourceDateTime, kindWhenUnspecified).ToUniversalTime() : sourceDateTime.ToUniversalTime())), tzi);
+			var output = TimeZoneInfo.ConvertTimeFromUtc(sourceDateTime.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(sourceDateTime, kindWhenUnspecified).ToUniversalTime() : sourceDateTime.ToUniversalTime(), tzi);
 			if (!shouldOutputAsUnspecifiedTime)
 			{
 				output = DateTime.SpecifyKind(output, DateTimeKind.Local);
